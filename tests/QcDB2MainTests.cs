@@ -80,7 +80,7 @@ namespace QcDB2Adapter.Tests
 		}
 
 		[Fact]
-		public void DescribeWithoutQuestCentralGivesThePlatformOnly()
+		public void WithoutQuestCentralDescribeGivesThePlatformOnlyAndExecuteIsDeclined()
 		{
 			Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\QuestCentral.exe", false);
 			try
@@ -88,6 +88,9 @@ namespace QcDB2Adapter.Tests
 				string xml = new QcDB2Main().Describe();
 				Assert.Contains("<Platform Name=\"Udb\" />", xml);
 				Assert.DoesNotContain("Program", xml);
+				object result;
+				Execute("SqlTuning", Boulder(), out result);
+				Assert.Equal(ExecuteResult.isDeclined, result);
 			}
 			finally
 			{
@@ -129,6 +132,20 @@ namespace QcDB2Adapter.Tests
 			Assert.Equal(ExecuteResult.isDeclined, result);
 			Assert.Equal("", Execute("SqlTuning", Path.Combine(Folder, "missing.xml"), out result));
 			Assert.Equal(ExecuteResult.isDeclined, result);
+		}
+
+		[Fact]
+		public void TheListForQuestCentralReplacesAndReadsTheItemAtAnIndex()
+		{
+			StdVCL.IStrings list = new myIString();
+			list.Add("a");
+			list.Add("b");
+			list.Add("c");
+			list.set_Item(1, "x");
+			list[2] = "y";
+			Assert.Equal(3, list.Count());
+			Assert.Equal("x", list[1]);
+			Assert.Equal("y", list.get_Item(2));
 		}
 
 		[Fact]

@@ -140,6 +140,7 @@ namespace QcDB2Adapter
 			}
 			catch
 			{
+				throw;
 			}
 
 		}
@@ -162,7 +163,9 @@ namespace QcDB2Adapter
 				this.QcPerform(this.dbtype,Int16.Parse(this.componentid),Int16.Parse(this.actionid),strListData);
 			}
 			catch
-			{}
+			{
+				throw;
+			}
 		}
 		
 	}

@@ -45,18 +45,18 @@ namespace QcDB2Adapter
 
 		void StdVCL.IStrings.set_Item(int Index, object Value)
 		{
-			sList.Insert(Index,Value);
+			sList[Index] = Value;
 		}
 
 		object StdVCL.IStrings.this[int Index]
 		{
 			get
 			{
-				return sList;
+				return sList[Index];
 			}
 			set
 			{
-				sList = (ArrayList)value;
+				sList[Index] = value;
 
 			}
 		}
