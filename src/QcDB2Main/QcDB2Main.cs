@@ -141,14 +141,14 @@ namespace QcDB2Adapter
 			AdapterDescribe ad =new AdapterDescribe();
 			Platform plat = ad.Platforms["Udb"];
 			DescribeQuestCentralDB2(plat);
-			return (string) ad.XML;
+			return ad.XML;
 		}
 
 		private string GetDatabaseName(BoulderClass bc)
 		{
 			string entityURI = bc.QAITContext.DDMURL;
 			EntityManager em = new EntityManagerClass();
-			IEntity entity = ((IEntityManager)em).EntityFromURL(entityURI);
+			IEntity entity = em.EntityFromURL(entityURI);
 			return entity.Name;
 		}
 
