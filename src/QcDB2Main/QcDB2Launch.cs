@@ -102,11 +102,6 @@ namespace QcDB2Adapter
 		{
 			QuestCentral.IQcAction pConnect;//easier to use then new connection.
 			
-			// QuestCentralControl.DataServerTypes.Type of data server to connect to
-			string strDbType;
-			
-			strDbType = DbType;
-			
 			pConnect = null;
 
 			ushort usComp = (ushort)usComponent;
@@ -136,7 +131,7 @@ namespace QcDB2Adapter
 				
 				//invoke action...
 				if(usComponent!=0)
-					pConnect.Perform(strDbType, usComp, usAction, strList);
+					pConnect.Perform(DbType, usComp, usAction, strList);
 			}
 			catch
 			{
